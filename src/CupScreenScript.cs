@@ -517,23 +517,23 @@ public class CupScreenScript : MonoBehaviour
     {
         switch(PlayerPrefs.GetInt("CupLevel"))
         {
-            case 1:
+            case 0:
                 Social.ReportProgress("YOUR_CUP1_ACHIEVEMENT_ID", 100, (bool success) => {});
                 break;
 
-            case 2:
+            case 1:
                 Social.ReportProgress("YOUR_CUP2_ACHIEVEMENT_ID", 100, (bool success) => {});
                 break;
 
-            case 3:
+            case 2:
                 Social.ReportProgress("YOUR_CUP3_ACHIEVEMENT_ID", 100, (bool success) => {});
                 break;
 
-            case 4:
+            case 3:
                 Social.ReportProgress("YOUR_CUP4_ACHIEVEMENT_ID", 100, (bool success) => {});
                 break;
         }
-        if(PlayerPrefs.GetInt("Cup1") == 1 && PlayerPrefs.GetInt("Cup2") == 1 && PlayerPrefs.GetInt("Cup3") == 1 && PlayerPrefs.GetInt("Cup4") == 1)
+        if(PlayerPrefs.GetInt("Cup0") == 1 && PlayerPrefs.GetInt("Cup1") == 1 && PlayerPrefs.GetInt("Cup2") == 1 && PlayerPrefs.GetInt("Cup3") == 1)
         {
             Social.ReportProgress("YOUR_ALL_CUPS_ACHIEVEMENT_ID", 100, (bool success) => {});
         }
