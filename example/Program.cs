@@ -7,13 +7,17 @@ using UnityEngine.UI;
 
 public static class Program {
 	public static void Main () {
-		Scenes.Register ();
-		Application.LoadLevel ("Menu");
-		Step ();
+		Start ();
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
 			Command (line);
 		}
+	}
+
+	public static void Start () {
+		Scenes.Register ();
+		Application.LoadLevel ("Menu");
+		Step ();
 	}
 
 	// A frame, and one more when it loaded a scene, so that the new scene has started.

@@ -59,12 +59,21 @@ namespace UnityEngine {
 		/// </summary>
 		internal static void Step () {
 			List<BoxCollider2D> all = Colliders ();
+			Vector2[] min = new Vector2[all.Count], max = new Vector2[all.Count];
+			Transform[] root = new Transform[all.Count];
+			for (int i = 0; i < all.Count; i++) {
+				all[i].Bounds (out min[i], out max[i]);
+				root[i] = Root (all[i]);
+			}
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)> ();
-			foreach (BoxCollider2D a in all.Where (c => c.GetComponent<Rigidbody2D> () != null)) {
-				a.Bounds (out Vector2 aMin, out Vector2 aMax);
-				foreach (BoxCollider2D b in all) {
-					b.Bounds (out Vector2 bMin, out Vector2 bMax);
-					if (Root (a) == Root (b) || now.Contains ((b, a)) || aMin.x >= bMax.x || bMin.x >= aMax.x || aMin.y >= bMax.y || bMin.y >= aMax.y) {
+			for (int i = 0; i < all.Count; i++) {
+				BoxCollider2D a = all[i];
+				if (!a.gameObject.components.Exists (c => c is Rigidbody2D)) {
+					continue;
+				}
+				for (int j = 0; j < all.Count; j++) {
+					BoxCollider2D b = all[j];
+					if (root[i] == root[j] || min[i].x >= max[j].x || min[j].x >= max[i].x || min[i].y >= max[j].y || min[j].y >= max[i].y || now.Contains ((b, a))) {
 						continue;
 					}
 					now.Add ((a, b));

@@ -153,7 +153,7 @@ namespace UnityEngine {
 	// Local position and rotation are kept under the parent; the world ones follow from them.
 	public class Transform : Component, IEnumerable {
 		Transform parentTransform;
-		readonly List<Transform> children = new List<Transform> ();
+		internal readonly List<Transform> children = new List<Transform> ();
 		Quaternion localTurn = Quaternion.identity;
 		public Vector3 localPosition;
 
@@ -486,15 +486,23 @@ namespace UnityEngine {
 			return b.enabled && !b.gameObject.destroyed && b.gameObject.activeInHierarchy;
 		}
 
-		internal static IEnumerable<GameObject> Active () {
-			return roots.ToList ().SelectMany (o => Tree (o, false));
+		internal static List<GameObject> Active () {
+			List<GameObject> found = new List<GameObject> ();
+			foreach (GameObject o in roots.ToList ()) {
+				Tree (o, false, found);
+			}
+			return found;
 		}
 
-		internal static IEnumerable<GameObject> Tree (GameObject o, bool inactiveToo) {
-			if (!inactiveToo && !o.activeSelf) {
-				return Enumerable.Empty<GameObject> ();
+		internal static List<GameObject> Tree (GameObject o, bool inactiveToo, List<GameObject> found = null) {
+			found = found ?? new List<GameObject> ();
+			if (inactiveToo || o.activeSelf) {
+				found.Add (o);
+				foreach (Transform t in o.transform.children) {
+					Tree (t.gameObject, inactiveToo, found);
+				}
 			}
-			return new[] { o }.Concat (o.transform.Cast<Transform> ().SelectMany (t => Tree (t.gameObject, inactiveToo)));
+			return found;
 		}
 
 		internal static void Call (Component target, string method, object argument = null) {
