@@ -113,9 +113,10 @@ namespace UnityEngine {
 				float enter = 0f, exit = float.MaxValue;
 				bool inside = true;
 				for (int axis = 0; axis < 2; axis++) {
-					inside &= o[axis] > lo[axis] && o[axis] < hi[axis];
+					bool within = o[axis] > lo[axis] && o[axis] < hi[axis];
+					inside &= within;
 					if (d[axis] == 0f) {
-						exit = o[axis] > lo[axis] && o[axis] < hi[axis] ? exit : -1f;
+						exit = within ? exit : -1f;
 						continue;
 					}
 					float t1 = (lo[axis] - o[axis]) / d[axis], t2 = (hi[axis] - o[axis]) / d[axis];
