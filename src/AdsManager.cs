@@ -36,11 +36,12 @@ public class AdsManager : MonoBehaviour
 	//make banner visible
 	public void ShowMBanner()
 	{
-		// Any exception from hiding the old view is ignored so that a fresh banner is still
-		// created and loaded.
+		// Any exception from hiding or destroying the old view is ignored so that a fresh banner
+		// is still created and loaded.
 		try
 		{
 			bannerViewM.Hide();
+			bannerViewM.Destroy();
 		}
 		catch
 		{
@@ -65,6 +66,7 @@ public class AdsManager : MonoBehaviour
 		try
 		{
 			bannerViewP.Hide();
+			bannerViewP.Destroy();
 		}
 		catch
 		{
@@ -87,6 +89,7 @@ public class AdsManager : MonoBehaviour
 		try
 		{
 			bannerViewC.Hide();
+			bannerViewC.Destroy();
 		}
 		catch
 		{

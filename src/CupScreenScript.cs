@@ -375,6 +375,7 @@ public class CupScreenScript : MonoBehaviour
                         if(PlayerPrefs.GetInt(cup) < 3)
                         {
                             PlayerPrefs.SetInt(cup, 3);
+                            GetAch();
                         }
                     }
 
@@ -392,6 +393,7 @@ public class CupScreenScript : MonoBehaviour
                         if(PlayerPrefs.GetInt(cup) < 2)
                         {
                             PlayerPrefs.SetInt(cup, 2);
+                            GetAch();
                         }
                     }
 
@@ -412,6 +414,7 @@ public class CupScreenScript : MonoBehaviour
                         if(PlayerPrefs.GetInt(cup) < 2)
                         {
                             PlayerPrefs.SetInt(cup, 2);
+                            GetAch();
                         }
                     }
 
@@ -453,6 +456,7 @@ public class CupScreenScript : MonoBehaviour
                         if(PlayerPrefs.GetInt(cup) < 2)
                         {
                             PlayerPrefs.SetInt(cup, 2);
+                            GetAch();
                         }
                     }
 
@@ -470,6 +474,7 @@ public class CupScreenScript : MonoBehaviour
                         if(PlayerPrefs.GetInt(cup) < 1)
                         {
                             PlayerPrefs.SetInt(cup, 1);
+                            GetAch();
                         }
                     }   
 
@@ -490,6 +495,7 @@ public class CupScreenScript : MonoBehaviour
                         if(PlayerPrefs.GetInt(cup) < 1)
                         {
                             PlayerPrefs.SetInt(cup, 1);
+                            GetAch();
                         }
                     }  
 
@@ -533,7 +539,7 @@ public class CupScreenScript : MonoBehaviour
                 Social.ReportProgress("YOUR_CUP4_ACHIEVEMENT_ID", 100, (bool success) => {});
                 break;
         }
-        if(PlayerPrefs.GetInt("Cup0") == 1 && PlayerPrefs.GetInt("Cup1") == 1 && PlayerPrefs.GetInt("Cup2") == 1 && PlayerPrefs.GetInt("Cup3") == 1)
+        if(PlayerPrefs.GetInt("Cup0") >= 1 && PlayerPrefs.GetInt("Cup1") >= 1 && PlayerPrefs.GetInt("Cup2") >= 1 && PlayerPrefs.GetInt("Cup3") >= 1)
         {
             Social.ReportProgress("YOUR_ALL_CUPS_ACHIEVEMENT_ID", 100, (bool success) => {});
         }

@@ -66,12 +66,12 @@ public class EnemyControl : MonoBehaviour {
 
 	void OnCollisionEnter2D(Collision2D other) {
         Instantiate (explosion, transform.position, transform.rotation);
-        // The explosion spawns on every contact, but the sound and the elimination happen only
-        // once.
+        // The explosion spawns on every contact. Meeting another rival leaves both in the race, so
+        // a later trail still counts; after any other contact the sound and elimination don't repeat.
         if(!crashed)
         {
             GetComponent<AudioSource>().PlayOneShot(impact);
-            crashed = true;
+            crashed = other.gameObject.tag != "Enemy";
             if (other.gameObject.tag == "Trail") {
                 Debug.Log ("Enemy Die");
 
@@ -91,7 +91,7 @@ public class EnemyControl : MonoBehaviour {
                     Debug.Log (r + " " + g + " " + b + " " + actualPlayers);
 
                     // In a cup, PlayersLeft counts the racers still in. The race ends when this
-                    // crash leaves one; otherwise this rival just stops updating.
+                    // crash leaves one; otherwise this rival stops moving, laying trail and steering.
                     if(actualPlayers == 1)
                     {
                         PlayerPrefs.SetInt("Winner", 0);
@@ -102,6 +102,8 @@ public class EnemyControl : MonoBehaviour {
                     {
                         PlayerPrefs.SetInt("PlayersLeft", actualPlayers);
                         enabled = false;
+                        CancelInvoke();
+                        GetComponentInChildren<EnemyIA>().CancelInvoke();
                     }
                 }
             }

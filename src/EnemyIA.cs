@@ -91,7 +91,7 @@ public class EnemyIA : MonoBehaviour {
 			break;
 
 		case 3:
-			ray1 = CloserHit (0, (Vector2)transform.GetChild (0).position + Vector2.up * 0.1f);
+			ray1 = CloserHit (0, (Vector2)transform.parent.transform.position + Vector2.up * 0.1f);
 			// Here ray2 holds the forward probe and ray3 the down probe, unlike the other cases.
 			ray3 = CloserHit (2, (Vector2)transform.parent.transform.position + Vector2.down * 0.1f);
 			ray2 = CloserHit (3, (Vector2)transform.GetChild (0).position + Vector2.left * 0.1f);

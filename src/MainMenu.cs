@@ -149,15 +149,23 @@ public class MainMenu : MonoBehaviour {
 				pick1.AssignColor(new Color(r1,g1,b1));
 				pick2.AssignColor(new Color(r2,g2,b2));
 
-				// Toggles are only switched on, never off, so their scene state must start off.
+				// Toggles show the saved prefs, so a change cancelled earlier is not shown.
 				if(PlayerPrefs.GetInt("MiniMode",0) == 1)
 				{
 					GameObject.Find("MiniToggle").GetComponent<Toggle>().isOn = true;
+				}
+				else
+				{
+					GameObject.Find("MiniToggle").GetComponent<Toggle>().isOn = false;
 				}
 				
 				if(PlayerPrefs.GetInt("SpeedMode",0) == 1)
 				{
 					GameObject.Find("SpeedToggle").GetComponent<Toggle>().isOn = true;
+				}
+				else
+				{
+					GameObject.Find("SpeedToggle").GetComponent<Toggle>().isOn = false;
 				}
 				}
 

@@ -1,5 +1,5 @@
-// Stand-in for the Google Mobile Ads plug-in: a banner is only printed as shown or hidden; no ad
-// service is reached.
+// Stand-in for the Google Mobile Ads plug-in: a banner is only printed as shown, hidden or
+// destroyed; no ad service is reached.
 using System;
 
 namespace GoogleMobileAds.Api {
@@ -25,5 +25,7 @@ namespace GoogleMobileAds.Api {
 		public void LoadAd (AdRequest request) { Console.WriteLine ("Ads: banner " + adUnitId + " shown"); }
 
 		public void Hide () { Console.WriteLine ("Ads: banner " + adUnitId + " hidden"); }
+
+		public void Destroy () { Console.WriteLine ("Ads: banner " + adUnitId + " destroyed"); }
 	}
 }

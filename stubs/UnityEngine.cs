@@ -148,6 +148,10 @@ namespace UnityEngine {
 		public void InvokeRepeating (string methodName, float time, float repeatRate) {
 			Engine.invokes.Add (new Engine.Invocation { target = this, method = methodName, due = Engine.time + time, rate = repeatRate });
 		}
+
+		public void CancelInvoke () {
+			Engine.invokes.RemoveAll (invocation => invocation.target == this);
+		}
 	}
 
 	// Local position and rotation are kept under the parent; the world ones follow from them.

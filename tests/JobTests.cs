@@ -79,6 +79,7 @@ public class JobTests : Play {
 		Assert.Equal (0f, Time.timeScale);
 		Assert.Equal (3, PlayerOf (1).direction);
 		Assert.Contains ("banner YOUR_PAUSE_BANNER_AD_UNIT_ID shown", Printed);
+		Assert.Contains ("banner YOUR_PAUSE_BANNER_AD_UNIT_ID destroyed", Printed);
 		Do ("click ResumeBut");
 		Assert.Equal (2f, Time.timeScale);
 		Do ("click PauseBut", "click RestartBut");
@@ -89,10 +90,10 @@ public class JobTests : Play {
 		Assert.Equal (1f, Time.timeScale);
 	}
 
-	// Seed 0: the player crashes in the first and third events and drives through the others, to bronze.
+	// Seed 1: the player crashes in the first and third events and drives through the others, to bronze.
 	[Fact]
 	public void AFourEventCupEndsWithAMedalThatOpensTheNextCup () {
-		UnityEngine.Random.InitState (0);
+		UnityEngine.Random.InitState (1);
 		Do ("click CupBut", "click Cup0But");
 		Assert.StartsWith ("1. You  \n", TextOf ("Standings"));
 		foreach (bool drive in new[] { false, true, false, true }) {
@@ -155,7 +156,9 @@ public class JobTests : Play {
 		Do ("click CupBut", "click Cup0But");
 		Assert.Contains ("banner YOUR_MENU_BANNER_AD_UNIT_ID hidden", Printed);
 		Assert.Contains ("banner YOUR_CUP_BANNER_AD_UNIT_ID shown", Printed);
+		Assert.Contains ("banner YOUR_CUP_BANNER_AD_UNIT_ID destroyed", Printed);
 		Do ("click MenuBut");
+		Assert.Contains ("banner YOUR_MENU_BANNER_AD_UNIT_ID destroyed", Printed);
 		Assert.Same (ads, Find ("Ads"));
 		Assert.Single (Engine.Roots, o => o.name == "Ads");
 	}

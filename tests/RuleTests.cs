@@ -33,6 +33,23 @@ public class RuleTests : Play {
 		Assert.Equal (direction, enemy.direction);
 	}
 
+	// Two rivals meet, then one runs into the right wall: it is out, and lays and turns no more.
+	[Fact]
+	public void ARivalThatMetAnotherIsOutAtAWallAndThenStaysStill () {
+		Do ("click CupBut", "click Cup0But", "click ContinueBut", "wait 0.1");
+		EnemyControl[] rivals = Engine.Roots.Select (o => o.GetComponent<EnemyControl> ()).Where (e => e != null).ToArray ();
+		rivals[1].transform.position = rivals[0].transform.position;
+		Do ("wait 0.05");
+		rivals[0].transform.position = new Vector3 (8.7f, 0f, 0f);
+		Do ("wait 0.05");
+		Assert.False (rivals[0].enabled);
+		Assert.Equal (3, PlayerPrefs.GetInt ("PlayersLeft"));
+		int pieces = Engine.Roots.Count (o => o.name == "Trail(Clone)" && o.transform.position.Equals (rivals[0].transform.position));
+		Do ("wait 2");
+		Assert.Equal (pieces, Engine.Roots.Count (o => o.name == "Trail(Clone)" && o.transform.position.Equals (rivals[0].transform.position)));
+		Assert.Equal (1, rivals[0].direction);
+	}
+
 	[Theory]
 	[InlineData (0, "First Place!", 3, new[] { 0, 1, 2 })]
 	[InlineData (1, "Second Place!", 2, new[] { 0, 1, 3 })]
@@ -73,6 +90,22 @@ public class RuleTests : Play {
 		Standings (4, 5, 10, 8, 0);
 		Assert.Equal ("Bronze Cup", TextOf ("posText"));
 		Assert.Equal (3, PlayerPrefs.GetInt ("Cup0"));
+	}
+
+	// Cups 1 to 3 are won already: any medal in cup 0 reports it and then all cups.
+	[Theory]
+	[InlineData (10, 5, 5, 0, "Gold Cup", 3)]
+	[InlineData (8, 10, 5, 0, "Silver Cup", 2)]
+	[InlineData (5, 10, 8, 0, "Bronze Cup", 1)]
+	public void EachMedalIsStoredAndReportsTheCupAchievements (int you, int first, int second, int third, string medal, int rank) {
+		foreach (int cup in new[] { 1, 2, 3 }) {
+			PlayerPrefs.SetInt ("Cup" + cup, 3);
+		}
+		Standings (4, you, first, second, third);
+		Assert.Equal (medal, TextOf ("posText"));
+		Assert.Equal (rank, PlayerPrefs.GetInt ("Cup0"));
+		Assert.Contains ("achievement YOUR_CUP1_ACHIEVEMENT_ID at 100", Printed);
+		Assert.Contains ("achievement YOUR_ALL_CUPS_ACHIEVEMENT_ID at 100", Printed);
 	}
 
 	[Fact]
