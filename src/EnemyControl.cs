@@ -45,7 +45,7 @@ public class EnemyControl : MonoBehaviour {
 	}
 
 	void LeaveTrail() {
-		GameObject t = Instantiate (trail, transform.position, transform.rotation) as GameObject;
+		GameObject t = Instantiate (trail, transform.position, transform.rotation);
 		t.GetComponent<SpriteRenderer> ().color = new Color(r, g, b);
 	}
 

@@ -26,7 +26,7 @@ public class InitGame : MonoBehaviour {
 			enemy = minienemy;
 		}
 
-		GameObject playerObj = (GameObject)Instantiate (player);
+		GameObject playerObj = Instantiate (player);
 		if (PlayerPrefs.GetInt ("IsCup") == 0) {
 			if (PlayerPrefs.GetInt ("IsVS", 0) == 0) {
 				// The tutorial is shown once and FirstPlay is set before pausing so it won't
@@ -53,7 +53,7 @@ public class InitGame : MonoBehaviour {
 					sprite.gameObject.SetActive(true);
 				}
 				
-				GameObject playerObj2 = (GameObject)Instantiate (player, new Vector3 (-6.79f, -1.14f, 0.0f), new Quaternion (0, 0, 0, 0));
+				GameObject playerObj2 = Instantiate (player, new Vector3 (-6.79f, -1.14f, 0.0f), new Quaternion (0, 0, 0, 0));
 				playerObj.GetComponent<PlayerControl> ().playerNum = 1;
 				playerObj2.GetComponent<PlayerControl> ().playerNum = 2;
 				playerObj2.GetComponent<PlayerControl> ().direction = 1;

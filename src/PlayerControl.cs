@@ -51,7 +51,7 @@ public class PlayerControl : MonoBehaviour {
 
 	void LeaveTrail() {
 		// Pieces take the vehicle's colour, so SetColor paints the trail laid after it.
-		GameObject t = Instantiate (trail, transform.position, transform.rotation) as GameObject;
+		GameObject t = Instantiate (trail, transform.position, transform.rotation);
 		t.GetComponent<SpriteRenderer> ().color = GetComponentInChildren<SpriteRenderer> ().color;
 	}
 
