@@ -26,8 +26,7 @@ public class CupScreenScript : MonoBehaviour
     {
         // Needs a scene object named "Ads" carrying AdsManager; every scene change below repeats
         // this lookup to hide the banner first.
-        GameObject ad = GameObject.Find("Ads");
-        ad.GetComponent<AdsManager>().ShowCBanner();
+        GameObject.Find("Ads").GetComponent<AdsManager>().ShowCBanner();
 
         // Reset to four racers before each event; EnemyControl decrements it for each crashed
         // rival.
@@ -137,8 +136,7 @@ public class CupScreenScript : MonoBehaviour
     /// </summary>
     private void BeginChamp()
     {
-        GameObject ad = GameObject.Find("Ads");
-        ad.GetComponent<AdsManager>().HideCBanner();
+        GameObject.Find("Ads").GetComponent<AdsManager>().HideCBanner();
 
         //Champ 1 ==========
         if(PlayerPrefs.GetInt("CupLevel", 0) == 0)
@@ -180,8 +178,7 @@ public class CupScreenScript : MonoBehaviour
     /// </summary>
     private void SecondEventChamp()
     {
-        GameObject ad = GameObject.Find("Ads");
-        ad.GetComponent<AdsManager>().HideCBanner();
+        GameObject.Find("Ads").GetComponent<AdsManager>().HideCBanner();
 
         //Champ 1 ==========
         if(PlayerPrefs.GetInt("CupLevel", 0) == 0)
@@ -219,8 +216,7 @@ public class CupScreenScript : MonoBehaviour
 
     private void ThirdEventChamp()
     {
-        GameObject ad = GameObject.Find("Ads");
-        ad.GetComponent<AdsManager>().HideCBanner();
+        GameObject.Find("Ads").GetComponent<AdsManager>().HideCBanner();
 
         //Champ 1 ==========
         if(PlayerPrefs.GetInt("CupLevel", 0) == 0)
@@ -258,8 +254,7 @@ public class CupScreenScript : MonoBehaviour
 
     private void FourthEventChamp()
     {
-        GameObject ad = GameObject.Find("Ads");
-        ad.GetComponent<AdsManager>().HideCBanner();
+        GameObject.Find("Ads").GetComponent<AdsManager>().HideCBanner();
 
         //Champ 1 ==========
         if(PlayerPrefs.GetInt("CupLevel", 0) == 0)
@@ -301,8 +296,7 @@ public class CupScreenScript : MonoBehaviour
     /// </summary>
     public void ClickedMenu(string menu)
     {
-        GameObject ad = GameObject.Find("Ads");
-        ad.GetComponent<AdsManager>().HideCBanner();
+        GameObject.Find("Ads").GetComponent<AdsManager>().HideCBanner();
 
         if(PlayerPrefs.GetInt("CupRound") == 4)
         {
@@ -314,8 +308,7 @@ public class CupScreenScript : MonoBehaviour
 
     public void ClickedRestartChamp(string menu)
     {
-        GameObject ad = GameObject.Find("Ads");
-        ad.GetComponent<AdsManager>().HideCBanner();
+        GameObject.Find("Ads").GetComponent<AdsManager>().HideCBanner();
 
         // Round 0 makes the next Start draw new rivals and zero all scores.
         PlayerPrefs.SetInt("CupRound", 0);
