@@ -347,13 +347,13 @@ public class CupScreenScript : MonoBehaviour
     /// higher place: with 10, 10, 5, 0 both tens are first. Names are appended, so a shared place
     /// lists several names under one score.
     /// </summary>
-    private void CalculatePositions(int puntUser, int puntEn1, int puntEn2, int puntEn3, string name)
+    private void CalculatePositions(int points, int rivalPoints1, int rivalPoints2, int rivalPoints3, string name)
     {
-        if(puntUser >= puntEn1)
+        if(points >= rivalPoints1)
         {
-            if(puntUser >= puntEn2)
+            if(points >= rivalPoints2)
             {
-                if(puntUser >= puntEn3)
+                if(points >= rivalPoints3)
                 {
                     // Medals are shown and stored only on the final standings and only for the
                     // player, whose label must match "You  " exactly, two spaces included.
@@ -373,7 +373,7 @@ public class CupScreenScript : MonoBehaviour
                     }
 
                     firstpos = firstpos + name + "\n";
-                    firstscore = puntUser;
+                    firstscore = points;
                 }
                 else
                 {
@@ -391,12 +391,12 @@ public class CupScreenScript : MonoBehaviour
                     }
 
                     secpos = secpos + name + "\n";
-                    secscore = puntUser;
+                    secscore = points;
                 }
             }
             else
             {
-                if(puntUser >= puntEn3)
+                if(points >= rivalPoints3)
                 {
                     if(PlayerPrefs.GetInt("CupRound") == 4 && name == "You  ")
                     {
@@ -412,7 +412,7 @@ public class CupScreenScript : MonoBehaviour
                     }
 
                     secpos = secpos + name + "\n";
-                    secscore = puntUser;
+                    secscore = points;
                 }
                 else
                 {
@@ -430,15 +430,15 @@ public class CupScreenScript : MonoBehaviour
                     }                    
 
                     thirdpos = thirdpos + name + "\n";
-                    thirdscore = puntUser;
+                    thirdscore = points;
                 }
             }
         }
         else
         {
-            if(puntUser >= puntEn2)
+            if(points >= rivalPoints2)
             {
-                if(puntUser >= puntEn3)
+                if(points >= rivalPoints3)
                 {
                     if(PlayerPrefs.GetInt("CupRound") == 4 && name == "You  ")
                     {
@@ -454,7 +454,7 @@ public class CupScreenScript : MonoBehaviour
                     }
 
                     secpos = secpos + name + "\n";
-                    secscore = puntUser;
+                    secscore = points;
                 }
                 else
                 {
@@ -472,12 +472,12 @@ public class CupScreenScript : MonoBehaviour
                     }   
 
                     thirdpos = thirdpos + name + "\n";
-                    thirdscore = puntUser;
+                    thirdscore = points;
                 }
             }
             else
             {
-                if(puntUser >= puntEn3)
+                if(points >= rivalPoints3)
                 {
                     if(PlayerPrefs.GetInt("CupRound") == 4 && name == "You  ")
                     {
@@ -493,7 +493,7 @@ public class CupScreenScript : MonoBehaviour
                     }  
 
                     thirdpos = thirdpos + name + "\n";
-                    thirdscore = puntUser;
+                    thirdscore = points;
                 }
                 else
                 {
@@ -503,7 +503,7 @@ public class CupScreenScript : MonoBehaviour
                     }                    
 
                     fourpos = fourpos + name + "\n";
-                    fourscore = puntUser;
+                    fourscore = points;
                 }
             }
         }
