@@ -118,60 +118,60 @@ public class EnemyIA : MonoBehaviour {
 	/// </summary>
 	RaycastHit2D CloserHit(int whereTo, Vector2 posCentr)
 	{
-		RaycastHit2D pos1, pos2, pos3, posReturn;
+		RaycastHit2D hit1, hit2, hit3, closest;
 		switch(whereTo)
 		{
 		case 0:
-			pos1 = Physics2D.Raycast (posCentr + Vector2.left * 0.1f, Vector2.up);
-			pos2 = Physics2D.Raycast (posCentr + Vector2.right * 0.1f, Vector2.up);
-			pos3 = Physics2D.Raycast (posCentr, Vector2.up);
+			hit1 = Physics2D.Raycast (posCentr + Vector2.left * 0.1f, Vector2.up);
+			hit2 = Physics2D.Raycast (posCentr + Vector2.right * 0.1f, Vector2.up);
+			hit3 = Physics2D.Raycast (posCentr, Vector2.up);
 			break;
 
 		case 1:
-			pos1 = Physics2D.Raycast (posCentr + Vector2.up * 0.1f, Vector2.right);
-			pos2 = Physics2D.Raycast (posCentr + Vector2.down * 0.1f, Vector2.right);
-			pos3 = Physics2D.Raycast (posCentr, Vector2.right);
+			hit1 = Physics2D.Raycast (posCentr + Vector2.up * 0.1f, Vector2.right);
+			hit2 = Physics2D.Raycast (posCentr + Vector2.down * 0.1f, Vector2.right);
+			hit3 = Physics2D.Raycast (posCentr, Vector2.right);
 			break;
 
 		case 2:
-			pos1 = Physics2D.Raycast (posCentr + Vector2.left * 0.1f, Vector2.down);
-			pos2 = Physics2D.Raycast (posCentr + Vector2.right * 0.1f, Vector2.down);
-			pos3 = Physics2D.Raycast (posCentr, Vector2.down);
+			hit1 = Physics2D.Raycast (posCentr + Vector2.left * 0.1f, Vector2.down);
+			hit2 = Physics2D.Raycast (posCentr + Vector2.right * 0.1f, Vector2.down);
+			hit3 = Physics2D.Raycast (posCentr, Vector2.down);
 			break;
 
 		case 3:
-			pos1 = Physics2D.Raycast (posCentr + Vector2.up * 0.1f, Vector2.left);
-			pos2 = Physics2D.Raycast (posCentr + Vector2.down * 0.1f, Vector2.left);
-			pos3 = Physics2D.Raycast (posCentr, Vector2.left);
+			hit1 = Physics2D.Raycast (posCentr + Vector2.up * 0.1f, Vector2.left);
+			hit2 = Physics2D.Raycast (posCentr + Vector2.down * 0.1f, Vector2.left);
+			hit3 = Physics2D.Raycast (posCentr, Vector2.left);
 			break;
 
 		// Any unknown code probes upward like case 0.
 		default:
-			pos1 = Physics2D.Raycast (posCentr + Vector2.left * 0.1f, Vector2.up);
-			pos2 = Physics2D.Raycast (posCentr + Vector2.right * 0.1f, Vector2.up);
-			pos3 = Physics2D.Raycast (posCentr, Vector2.up);
+			hit1 = Physics2D.Raycast (posCentr + Vector2.left * 0.1f, Vector2.up);
+			hit2 = Physics2D.Raycast (posCentr + Vector2.right * 0.1f, Vector2.up);
+			hit3 = Physics2D.Raycast (posCentr, Vector2.up);
 			break;
 		}
 
-		// On equal distances the later ray wins, e.g. 2, 2, 3 returns pos2.
-		if (pos1.distance < pos2.distance) {
-			if (pos1.distance < pos3.distance) {
-				posReturn = pos1;
+		// On equal distances the later ray wins, e.g. 2, 2, 3 returns hit2.
+		if (hit1.distance < hit2.distance) {
+			if (hit1.distance < hit3.distance) {
+				closest = hit1;
 			}
-			else if (pos2.distance < pos3.distance) {
-				posReturn = pos2;
+			else if (hit2.distance < hit3.distance) {
+				closest = hit2;
 			}
 			else {
-				posReturn = pos3;
+				closest = hit3;
 			}
 		}
-		else if (pos2.distance < pos3.distance) {
-			posReturn = pos2;
+		else if (hit2.distance < hit3.distance) {
+			closest = hit2;
 		}
 		else {
-			posReturn = pos3;
+			closest = hit3;
 		}
 
-		return posReturn;
+		return closest;
 	}
 }
