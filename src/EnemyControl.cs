@@ -87,12 +87,12 @@ public class EnemyControl : MonoBehaviour {
                 }
                 else
                 {
-                    int actualPlayers = PlayerPrefs.GetInt("PlayersLeft") - 1;
-                    Debug.Log (r + " " + g + " " + b + " " + actualPlayers);
+                    int playersLeft = PlayerPrefs.GetInt("PlayersLeft") - 1;
+                    Debug.Log (r + " " + g + " " + b + " " + playersLeft);
 
                     // In a cup, PlayersLeft counts the racers still in. The race ends when this
                     // crash leaves one; otherwise this rival stops moving, laying trail and steering.
-                    if(actualPlayers == 1)
+                    if(playersLeft == 1)
                     {
                         PlayerPrefs.SetInt("Winner", 0);
                         Invoke("Gameover", 0.5f);
@@ -100,7 +100,7 @@ public class EnemyControl : MonoBehaviour {
                     }
                     else
                     {
-                        PlayerPrefs.SetInt("PlayersLeft", actualPlayers);
+                        PlayerPrefs.SetInt("PlayersLeft", playersLeft);
                         enabled = false;
                         CancelInvoke();
                         GetComponentInChildren<EnemyIA>().CancelInvoke();
